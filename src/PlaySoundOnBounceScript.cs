@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PlaySoundOnBounceScript : MonoBehaviour {
+    public bool isCanJump = true;
+
+    private void IsCanJump() {
+        isCanJump = !isCanJump;
+    }
+}
